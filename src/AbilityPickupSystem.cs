@@ -40,7 +40,6 @@ public class AbilityPickupSystem : MonoBehaviour
                 // The coroutine waits textScreenTime in real seconds, so timeScale does not delay
                 // the destroy.
                 StartCoroutine(DestroyTimer());
-                pickupText.SetBool("Pickup", false);
             }
         }
         // Runs for any collider, not just the player, once dash is on and pickup is spent.
@@ -65,6 +64,7 @@ public class AbilityPickupSystem : MonoBehaviour
     IEnumerator DestroyTimer()
     {
         yield return new WaitForSecondsRealtime(textScreenTime);
+        pickupText.SetBool("Pickup", false);
         Destroy(gameObject);
     }
 }

@@ -34,16 +34,17 @@ public class Dash : MonoBehaviour
     }
     void ApplyCooldown()
     {
+        cooldownTimer = Mathf.Clamp(cooldownTimer - Time.deltaTime, 0, cooldownTime);
     }
     private void Update()
     {
-        // Cooldown() only builds an enumerator here, so the label shows its type name rather than
-        // a time.
-        cooldownTimerText.SetText("Dash Cooldown:" + Cooldown(), true);
+        ApplyCooldown();
+        cooldownTimerText.SetText("Dash Cooldown:" + cooldownTimer.ToString("0.0"), true);
         if (Input.GetKeyDown(KeyCode.G) && canDash == true)
         {
             canDash = false;
             isDashing = true;
+            cooldownTimer = cooldownTime;
             // Impulse applies dashForce as an instant velocity change scaled by mass, along the
             // facing direction.
             rb.AddForce(transform.forward.normalized * dashForce, ForceMode.Impulse);
@@ -67,8 +68,8 @@ public class Dash : MonoBehaviour
     }
     IEnumerator Cooldown()
     {
-        // isDashing clears after stopDashing seconds; canDash returns cooldownTimer seconds later,
-        // so the full lockout is their sum.
+        // isDashing clears after stopDashing seconds; canDash returns once what is left of
+        // cooldownTimer has run down, cooldownTime after the dash.
         yield return new WaitForSecondsRealtime(stopDashing);
         isDashing = false;
         yield return new WaitForSecondsRealtime(cooldownTimer);

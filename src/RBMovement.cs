@@ -64,9 +64,8 @@ public class RBMovement : MonoBehaviour
     }
     private void Update()
     {
-        // Movement runs before this frame's input is read, so it uses last frame's input.
-        MovePlayer();
         playerInput = new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical"));
+        MovePlayer();
         // Grounded means something lies within rayLength straight below the pivot; rayLength must
         // reach past the collider bottom.
         Ray ray = new Ray(transform.position, -transform.up);

@@ -9,16 +9,14 @@ public class RB_Crouching : MonoBehaviour
     public RBMovement rbM;
     void Start()
     {
-        // These lookups store into locals, so the dash and rbM fields keep their Inspector values.
-        RBMovement playScript = (RBMovement)player.GetComponent(typeof(RBMovement));
-        Dash dash = (Dash)this.GetComponent(typeof(Dash));
+        rbM = (RBMovement)player.GetComponent(typeof(RBMovement));
+        dash = (Dash)this.GetComponent(typeof(Dash));
     }
 
     // Update is called once per frame
     void Update()
     {
-        // rbM must be assigned in the Inspector; this sets the same crouch flag RBMovement also
-        // sets from C.
+        // This sets the same crouch flag RBMovement also sets from C.
         if (Input.GetKeyDown(KeyCode.C))
         {
             rbM.isCrouched = true;
