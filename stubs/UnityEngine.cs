@@ -153,7 +153,7 @@ public class Transform : Component
     public Transform parent;
     public Vector3 localPosition, localEulerAngles;
 
-    // World values are set only on root transforms here, as nothing sets a child's.
+    // World values are set on root transforms only.
     public Vector3 position
     {
         get => parent == null ? localPosition : parent.position + parent.TransformDirection(localPosition);
@@ -167,8 +167,7 @@ public class Transform : Component
         set => localEulerAngles = value;
     }
 
-    // Unity's order, roll left out as nothing here rolls: pitch about X, then yaw about Y; yaw
-    // turns +Z toward +X and a positive pitch turns it down.
+    // Pitch about X, then yaw about Y (no roll), as Unity: yaw turns +Z to +X, pitch turns it down.
     static Vector3 Rotate(Vector3 euler, Vector3 v)
     {
         float p = euler.x * MathF.PI / 180, y = euler.y * MathF.PI / 180;
@@ -296,7 +295,7 @@ public static class Physics
         hitInfo = default;
         foreach (Collider c in Engine.Active<Collider>())
         {
-            // Slabs: the ray is inside the box from its last entry to its first exit (NaN grazes a side).
+            // Slabs: inside from the last entry to the first exit; NaN grazes a side.
             float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
             Slab(ray.origin.x, ray.direction.x, c.min.x, c.max.x, ref enter, ref exit);
             Slab(ray.origin.y, ray.direction.y, c.min.y, c.max.y, ref enter, ref exit);
