@@ -109,7 +109,6 @@ public class Scene
         return gameObject.GetComponent<T>() ?? gameObject.AddComponent<T>();
     }
 
-    // Holds the keys for N frames of 1/60 s, the mouse moving each frame.
     public void Step(int frames, Vector2 mouse, params KeyCode[] keys)
     {
         Input.held = new HashSet<KeyCode>(keys);
@@ -120,7 +119,7 @@ public class Scene
         }
     }
 
-    // Plays a line "N KEY... [mouse DX DY]"; false, playing nothing, when it isn't of that form.
+    // False, playing nothing, for a line not of the form N KEY... [mouse DX DY].
     public bool Play(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);

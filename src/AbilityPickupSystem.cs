@@ -47,7 +47,6 @@ public class AbilityPickupSystem : MonoBehaviour
         {
             cantPickup.SetBool("EnterExit", true);
             StartCoroutine(WaitTime());
-            cantPickup.SetBool("EnterExit", false);
         }
     }
     private void OnTriggerExit(Collider other)
@@ -60,6 +59,7 @@ public class AbilityPickupSystem : MonoBehaviour
     IEnumerator WaitTime()
     {
         yield return new WaitForSecondsRealtime(textScreenTime);
+        cantPickup.SetBool("EnterExit", false);
     }
     IEnumerator DestroyTimer()
     {

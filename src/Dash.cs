@@ -63,7 +63,7 @@ public class Dash : MonoBehaviour
         if (isDashing == false)
         {
             rbM.enabled = true;
-            Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, rbM.defFOV, lerpTime * Time.deltaTime);
+            Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, rbM.isSprinting ? rbM.sprintFOV : rbM.defFOV, lerpTime * Time.deltaTime);
         }
     }
     IEnumerator Cooldown()

@@ -3,6 +3,16 @@ using UnityEngine;
 public class DoorController : MonoBehaviour
 {
     public GameObject Instructions;
+    Animator animator;
+
+    // Read each frame: OnTriggerStay runs on physics steps and would miss a press between them.
+    void Update()
+    {
+        if (animator != null && Input.GetKeyDown(KeyCode.E))
+        {
+            animator.SetTrigger("OpenClose");
+        }
+    }
 
     private void OnTriggerStay(Collider other)
     {
@@ -10,13 +20,7 @@ public class DoorController : MonoBehaviour
         if (other.tag == "Door")
         {
             Instructions.SetActive(true);
-            // Key-down is checked in OnTriggerStay, which runs on physics steps, so a press
-            // between steps can be missed.
-            Animator animator = other.GetComponentInChildren<Animator>();
-            if (Input.GetKeyDown(KeyCode.E))
-            {
-                animator.SetTrigger("OpenClose");
-            }
+            animator = other.GetComponentInChildren<Animator>();
         
         }
     }
@@ -26,6 +30,7 @@ public class DoorController : MonoBehaviour
         if (other.tag == "Door")
         {
             Instructions.SetActive(false);
+            animator = null;
         }
     }
 }

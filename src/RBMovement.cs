@@ -107,8 +107,7 @@ public class RBMovement : MonoBehaviour
 
         if (isSprinting == true)
         {
-            // Sprint and default FOV lerps fight Dash's own FOV lerp; each script writes
-            // Camera.main every frame.
+            // Dash, while enabled and not dashing, lerps toward the same field of view.
             Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, sprintFOV, lerpTime * Time.deltaTime);
             currentPlayerSpeed = sprintSpeed;
         }

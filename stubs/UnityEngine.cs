@@ -202,7 +202,6 @@ public class Coroutine
     internal IEnumerator routine;
     internal float resumeAt;
 
-    // Runs the routine up to its next yield, and drops it once it has ended.
     internal void Resume()
     {
         if (!routine.MoveNext())
@@ -225,7 +224,6 @@ public class MonoBehaviour : Behaviour
         return coroutine;
     }
 
-    // The engine calls its messages by name, private or not.
     internal void Send(string message, params object[] args)
     {
         GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, args);
@@ -357,6 +355,7 @@ public static class Engine
 {
     public static List<GameObject> objects = new List<GameObject>();
     internal static List<Coroutine> coroutines = new List<Coroutine>();
+    static float physicsTime;
 
     internal static List<T> Active<T>() => objects.Where(o => o.active).SelectMany(o => o.components.OfType<T>()).ToList();
 
@@ -364,7 +363,11 @@ public static class Engine
     {
         Time.deltaTime = deltaTime;
         Time.realtimeSinceStartup += deltaTime;
-        Physics.Step(deltaTime);
+        // Unity's default fixed step: a frame may have no physics step.
+        for (; physicsTime + 0.02f <= Time.realtimeSinceStartup; physicsTime += 0.02f)
+        {
+            Physics.Step(0.02f);
+        }
         foreach (MonoBehaviour behaviour in Active<MonoBehaviour>().Where(b => b.enabled && !b.started))
         {
             behaviour.started = true;
@@ -386,13 +389,13 @@ public static class Engine
         Input.heldLastFrame = new HashSet<KeyCode>(Input.held);
     }
 
-    // Empties the scene and resets the clock, input and cursor, as loading a scene does.
+    // Empties the scene, as loading one does.
     public static void Clear()
     {
         objects.Clear();
         coroutines.Clear();
         Physics.touching.Clear();
-        Time.realtimeSinceStartup = 0;
+        Time.realtimeSinceStartup = physicsTime = 0;
         Input.heldLastFrame.Clear();
         Cursor.lockState = CursorLockMode.None;
         Cursor.visible = true;

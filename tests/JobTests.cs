@@ -3,7 +3,6 @@ using UnityEngine;
 using Xunit;
 using static UnityEngine.KeyCode;
 
-// One test a job, through the example's scene and the stand-in's frame loop.
 public class JobTests
 {
     readonly Scene scene = new Scene();
@@ -105,7 +104,10 @@ public class JobTests
         Frames(70, W);
         Assert.True(scene.dash.enabled);
         Assert.True(scene.fadeOut.GetBool("Destroy"));
-        Frames(60);
+        Frames(20, W);
+        Frames(20, S);
+        Assert.True(scene.cantPickup.GetBool("EnterExit"));
+        Frames(20);
         Assert.True(scene.pickupText.GetBool("Pickup"));
         Assert.True(scene.pickup);
         Frames(30);
@@ -162,8 +164,9 @@ public class JobTests
         Assert.False(scene.instructions.activeSelf);
         Assert.False(scene.doorAnimator.GetBool("OpenClose"));
         Frames(48, D);
-        Frames(1);
+        Frames(5);
         Assert.True(scene.instructions.activeSelf);
+        // Frame 55 has no physics step.
         Frames(1, E);
         Assert.True(scene.doorAnimator.GetBool("OpenClose"));
         Frames(60, A);
