@@ -9,8 +9,8 @@ public class RB_Crouching : MonoBehaviour
     public RBMovement rbM;
     void Start()
     {
-        rbM = (RBMovement)player.GetComponent(typeof(RBMovement));
-        dash = (Dash)this.GetComponent(typeof(Dash));
+        rbM = player.GetComponent<RBMovement>();
+        dash = GetComponent<Dash>();
     }
 
     // Update is called once per frame

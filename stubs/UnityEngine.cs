@@ -133,7 +133,6 @@ public class GameObject : Object
         return component;
     }
     public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
-    public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 }
 
 public class Component : Object
@@ -142,7 +141,6 @@ public class Component : Object
     public Transform transform => gameObject.transform;
     public string tag => gameObject.tag;
     public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-    public Component GetComponent(Type type) => gameObject.GetComponent(type);
     public T GetComponentInParent<T>() where T : Component => GetComponent<T>() ?? transform.parent?.GetComponentInParent<T>();
     public T GetComponentInChildren<T>() where T : Component => GetComponent<T>() ?? Engine.objects
         .Where(o => o.transform.parent == transform).Select(o => o.transform.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
