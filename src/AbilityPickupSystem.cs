@@ -27,20 +27,18 @@ public class AbilityPickupSystem : MonoBehaviour
         // check below.
         if (other.GetComponent<RBMovement>())
         {
+            if (dashAbility.enabled == false && canPickup == true)
             {
-                if (dashAbility.enabled == false && canPickup == true)
-                {
-                    dashAbility.enabled = true;
-                }
-                // Cleared even when dash was already on, so any later entry shows the cantPickup
-                // message instead.
-                canPickup = false;
-                pickupText.SetBool("Pickup", true);
-                fadeOut.SetBool("Destroy", true);
-                // The coroutine waits textScreenTime in real seconds, so timeScale does not delay
-                // the destroy.
-                StartCoroutine(DestroyTimer());
+                dashAbility.enabled = true;
             }
+            // Cleared even when dash was already on, so any later entry shows the cantPickup
+            // message instead.
+            canPickup = false;
+            pickupText.SetBool("Pickup", true);
+            fadeOut.SetBool("Destroy", true);
+            // The coroutine waits textScreenTime in real seconds, so timeScale does not delay
+            // the destroy.
+            StartCoroutine(DestroyTimer());
         }
         // Runs for any collider, not just the player, once dash is on and pickup is spent.
         if (dashAbility.enabled == true && canPickup == false)

@@ -173,9 +173,7 @@ public class RBMovement : MonoBehaviour
     IEnumerator DoubleJumpCooldown()
     {
         yield return new WaitForSecondsRealtime(doubleJumpCoolDown);
-        {
-            canDoubleJump = true;
-        }
+        canDoubleJump = true;
     }
     IEnumerator WaitTime()
     {
